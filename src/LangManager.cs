@@ -215,18 +215,14 @@ public class LangManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// The first manager survives scene loads; later copies destroy themselves. Destroy is
-    /// deferred, so the code below still runs on the copy.
+    /// The first manager survives the first scene load; a later menu's manager replaces it (see
+    /// Awake), so the menu's buttons keep a live manager.
     /// </summary>
     private void Start()
     {
         if (currentLangStrings == null)
         {
             DontDestroyOnLoad(gameObject);
-        }
-        else
-        {
-            Destroy(gameObject);
         }
         currentLangStrings = new StringsSet();
         // A saved choice takes priority over the device locale.
