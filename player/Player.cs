@@ -98,6 +98,7 @@ public static class Player
         if (g.GetComponent<SequenceElementScript>() is SequenceElementScript tile) parts.Add("id " + tile.id);
         if (g.GetComponent<SequenceContainer>() is SequenceContainer slot && slot.isTarget) parts.Add("needs " + slot.neededId);
         if (g.GetComponent<InfluenceElement>() is InfluenceElement element) parts.Add(element.isOn ? "lit" : "dark");
+        if (g.GetComponent<Camera>()) parts.Add("at " + g.transform.position);
         return parts.Count == 0 ? "" : " " + string.Join(" ", parts);
     }
 
