@@ -311,7 +311,7 @@ namespace UnityEngine
             }
             if (method == null) return;
             try { method.Invoke(m, null); }
-            catch (TargetInvocationException e) { Print("Exception: " + e.InnerException); throw e.InnerException; }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
