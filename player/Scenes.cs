@@ -52,11 +52,11 @@ public static class Scenes
         return names.Select(n => new T { name = n }).ToArray();
     }
 
-    static void Common(out GameObject eventSystem, out GameController controller, out SoundEngine sound, int daily)
+    static void Common(out GameObject eventSystem, out GameController controller, out SoundEngine sound)
     {
         eventSystem = new GameObject("EventSystem", typeof(EventSystem));
         controller = new GameObject("GameController").AddComponent<GameController>();
-        controller.DailyRewardAmount = daily;
+        controller.DailyRewardAmount = 25;
         controller.coinsForRewarded = 10;
         sound = new GameObject("SoundEngine", typeof(AudioSource)).AddComponent<SoundEngine>();
         sound.audios = Blank<AudioClip>(Enum.GetNames(typeof(SoundEngine.Sound)));
@@ -64,17 +64,16 @@ public static class Scenes
 
     static void Menu()
     {
-        Common(out _, out var controller, out var sound, 25);
+        Common(out _, out var controller, out var sound);
         new GameObject("Main Camera", typeof(Camera));
         var texts = new GameObject[5];
 
         var canvas = Obj("Canvas", null).transform;
         controller.coinsText = Label("Coins", canvas);
         var langButton = Btn("LanguageButton", canvas);
-        var sToggle = Obj("Sound", canvas, typeof(Toggle), typeof(ToggleKey));
+        var sToggle = Obj("Sound", canvas, typeof(Toggle));
         sound.soundToggle = sToggle.GetComponent<Toggle>();
-        sToggle.GetComponent<ToggleKey>().button = KeyCode.S;
-        sToggle.GetComponent<ToggleKey>().mode = ToggleKey.Mode.Toggle;
+        MapKey(sToggle, KeyCode.S, ToggleKey.Mode.Toggle);
         var daily = Obj("DailyReward", canvas, typeof(Text), typeof(Button), typeof(TimerScript));
         controller.dailyTimer = daily.GetComponent<TimerScript>();
         daily.GetComponent<Button>().onClick.AddPersistentListener(controller.dailyTimer, "Collect");
@@ -140,6 +139,13 @@ public static class Scenes
         parser.gameItemPrefab = item.gameObject;
     }
 
+    static void MapKey(GameObject g, KeyCode key, ToggleKey.Mode mode)
+    {
+        var toggleKey = g.AddComponent<ToggleKey>();
+        toggleKey.button = key;
+        toggleKey.mode = mode;
+    }
+
     static GameObject Transition(string name, TransitionAnim.TransitionType type)
     {
         var t = Obj(name, null, typeof(TransitionAnim));
@@ -150,7 +156,7 @@ public static class Scenes
 
     static void Game(GameController.GameModes mode)
     {
-        Common(out var eventSystem, out _, out _, 25);
+        Common(out var eventSystem, out _, out _);
         new GameObject("Main Camera", typeof(Camera), typeof(CameraController)).transform.position = new Vector3(0, 0, -90);
         var salute = new GameObject("CameraSalute");
         for (int i = 1; i <= 3; i++) new GameObject("Firework " + i, typeof(ParticleSystem)).transform.SetParent(salute.transform);
@@ -173,9 +179,7 @@ public static class Scenes
         texts[1] = game.hintsCounterText.gameObject;
         var hint = Btn("Hint", ui.transform, game, "Hint");
         texts[0] = Label("Text", hint.transform).gameObject;
-        var hintKey = hint.gameObject.AddComponent<ToggleKey>();
-        hintKey.button = KeyCode.H;
-        hintKey.mode = ToggleKey.Mode.EventTrigger;
+        MapKey(hint.gameObject, KeyCode.H, ToggleKey.Mode.EventTrigger);
         var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
         entry.callback.AddPersistentListener(game, "Hint");
         hint.gameObject.AddComponent<EventTrigger>().triggers.Add(entry);
@@ -184,8 +188,7 @@ public static class Scenes
         var menuDialog = Hidden("MenuDialog", ui.transform);
         var menu = Btn("Menu", ui.transform, menuDialog, "SetActive", true);
         texts[3] = Label("Text", menu.transform).gameObject;
-        menu.gameObject.AddComponent<ToggleKey>().button = KeyCode.Escape;
-        menu.GetComponent<ToggleKey>().mode = ToggleKey.Mode.Button;
+        MapKey(menu.gameObject, KeyCode.Escape, ToggleKey.Mode.Button);
         texts[4] = Label("Text", menuDialog.transform).gameObject;
         texts[5] = Label("Text", Btn("Yes", menuDialog.transform, game, "GoToMainMenu").transform).gameObject;
         texts[6] = Label("Text", Btn("No", menuDialog.transform, menuDialog, "SetActive", false).transform).gameObject;
