@@ -126,7 +126,8 @@ public static class Scenes
         var parser = Obj("Content", viewport.transform, typeof(MoreGamesParser)).GetComponent<MoreGamesParser>();
         texts[4] = Label("Text", Btn("Back", moreGames.transform, moreGames, "SetActive", false).transform).gameObject;
 
-        texts[0] = Obj("Splash", null, typeof(Text), typeof(SplashScreenCTRL));
+        texts[0] = Obj("Splash", null, typeof(Text), typeof(SplashScreenCTRL), typeof(Button));
+        texts[0].GetComponent<Button>().onClick.AddPersistentListener(texts[0].GetComponent<SplashScreenCTRL>(), "GONASEEIT");
         controller.UIElements = texts;
         Transition("TransitionOut", TransitionAnim.TransitionType.Out);
         controller.transitionIn = Transition("TransitionIn", TransitionAnim.TransitionType.In);
@@ -195,7 +196,9 @@ public static class Scenes
 
         game.VideoAdForHint = Hidden("VideoAdForHint", ui.transform);
         texts[7] = Label("Text", game.VideoAdForHint.transform).gameObject;
-        texts[8] = Label("Text", Btn("Yes", game.VideoAdForHint.transform, game, "CallShowRewardedVideo").transform).gameObject;
+        var videoYes = Btn("Yes", game.VideoAdForHint.transform, game, "CallShowRewardedVideo");
+        videoYes.onClick.AddPersistentListener(game.VideoAdForHint, "SetActive", false);
+        texts[8] = Label("Text", videoYes.transform).gameObject;
         texts[9] = Label("Text", Btn("No", game.VideoAdForHint.transform, game.VideoAdForHint, "SetActive", false).transform).gameObject;
         game.NoRewarded = Hidden("NoRewarded", ui.transform);
         game.NoRewarded.AddComponent<Button>().onClick.AddPersistentListener(game.NoRewarded, "SetActive", false);

@@ -12,6 +12,8 @@ public class InfluenceLevelScript : MonoBehaviour
 
     InfluenceLevel currentLevel;
 
+    Vector3 holderPosition;
+
     public GameObject connectorPrefab;
 
     public GameObject blinkPrefab;
@@ -22,6 +24,7 @@ public class InfluenceLevelScript : MonoBehaviour
     {
         elementsHolder = transform.FindChild("TargetPlaces");
         connectorsHolder = transform.FindChild("ConnectorsHolder");
+        holderPosition = elementsHolder.localPosition;
     }
 
     /// <summary>
@@ -61,6 +64,8 @@ public class InfluenceLevelScript : MonoBehaviour
     }
     public void RestartLevel()
     {
+        foreach (Transform connector in connectorsHolder)
+            Destroy(connector.gameObject);
         SetupLevel(currentLevel);
     }
 
@@ -143,6 +148,6 @@ public class InfluenceLevelScript : MonoBehaviour
         var differenceX = (minX + maxX) / 2;
         var differenceY = (minY + maxY) / 2;
 
-        elementsHolder.transform.localPosition = new Vector2(elementsHolder.transform.localPosition.x - differenceX, elementsHolder.transform.localPosition.y - differenceY);
+        elementsHolder.transform.localPosition = new Vector2(holderPosition.x - differenceX, holderPosition.y - differenceY);
     }
 }

@@ -65,13 +65,19 @@ public class PlayTests
         Play(1, "World 1", 2);
         var first = Element(Hints[0]);
         var before = first.transform.parent.Cast<Transform>().Select(t => t.GetComponent<InfluenceElement>().isOn).ToArray();
+        var position = first.transform.parent.localPosition;
+        System.Func<Vector3[]> lines = () => CurrentLevel.transform.Find("ConnectorsHolder").GetComponentsInChildren<LineRenderer>().SelectMany(l => l.positions).ToArray();
+        var connectors = lines();
         Tap(first);
         Assert.NotEqual(before[first.transform.GetSiblingIndex()], first.isOn);
         Assert.All(first.siblings, s => Assert.NotEqual(before[s], Element(s).isOn));
         Assert.Equal(first.isOn, first.transform.GetChild(0).GetChild(0).gameObject.activeSelf);
         Assert.Equal(first.siblings.Length, Object.FindObjectsOfType<ShadowScript>().Length);
         Tap(Find(Player.PathOf(CurrentLevel) + "/Restart").transform);
+        Tap(Find(Player.PathOf(CurrentLevel) + "/Restart").transform);
         Assert.Equal(before, first.transform.parent.Cast<Transform>().Select(t => t.GetComponent<InfluenceElement>().isOn));
+        Assert.Equal(position, first.transform.parent.localPosition);
+        Assert.Equal(connectors, lines());
         SolveInfluence();
         Assert.Equal(1, Pref(Passed(1, "World 1", 2)));
         Assert.Equal(1, Pref(Open(1, "World 1", 3)));
@@ -128,6 +134,7 @@ public class PlayTests
         Assert.Equal(10, GameController.coins);
         Assert.Equal("10", Text("UI/Coins"));
         Assert.True(Active("UI/Success"));
+        Assert.False(Active("UI/VideoAdForHint"));
         Assert.Equal("You earned\nnew coins!", Text("UI/Success/Text"));
     }
 

@@ -9,12 +9,12 @@ using static Game;
 public class StartTests
 {
     [Fact]
-    public void Splash_GoesOnItsAnimationEvent_AndTheInTransitionSwitchesScene()
+    public void Splash_GoesOnATap_AndTheInTransitionSwitchesScene()
     {
         Launch();
         Assert.All(Find("TransitionOut").GetComponentsInChildren<Animator>(), a => Assert.Contains("Out", a.triggers));
         Assert.Equal("Tap to play", Text("Splash"));
-        Player.Send("Splash", "GONASEEIT");
+        Tap("Splash");
         Assert.Null(Find("Splash"));
         Tap("UI/Worlds/Sequence/World 1/Levels/1");
         var tiles = Find("TransitionIn").GetComponentsInChildren<Animator>();
