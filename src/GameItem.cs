@@ -40,5 +40,6 @@ public class GameItem : MonoBehaviour
         yield return www;
         if (www.error == null)
             image.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+        www.Dispose();
     }
 }

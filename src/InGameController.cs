@@ -244,9 +244,8 @@ public class InGameController : MonoBehaviour {
 
     public void SetShowHintText()
     {
-        // The shown price grows by 5 for each hint used on this level, e.g. two hints shown gives
-        // 15.
-        UIElements[0].GetComponent<Text>().text = string.Format(LangManager.currentLangStrings.ShowHintForCoins, hintsShown * 5 + 5);
+        // Shows the one coin that Hint deducts.
+        UIElements[0].GetComponent<Text>().text = string.Format(LangManager.currentLangStrings.ShowHintForCoins, 1);
     }
 
     private void ChangeLanguage()

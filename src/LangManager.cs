@@ -268,7 +268,9 @@ public class LangManager : MonoBehaviour
             string country = obj_Locale.Call<string>("getLanguage");
 
             string name;
-            if (languageNames.TryGetValue(country, out name))
+            // getLanguage gives only the bare code, so the region keys such as "zh_HK" are
+            // matched against the full locale first.
+            if (languageNames.TryGetValue(obj_Locale.Call<string>("toString"), out name) || languageNames.TryGetValue(country, out name))
             {
                 country = name;
             }

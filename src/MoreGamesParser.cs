@@ -76,6 +76,7 @@ public class MoreGamesParser : MonoBehaviour
             Parse(www.text);
             loaded = true;
         }
+        www.Dispose();
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// A draggable tile. target is where it should be, and visuals follows target each frame.
 /// </summary>
-public class SequenceElementScript : MonoBehaviour, IDragHandler, IPointerEnterHandler, IPointerDownHandler, IPointerUpHandler
+public class SequenceElementScript : MonoBehaviour, IDragHandler, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
 {
     public static GameObject draggingItem;
 
@@ -109,6 +109,11 @@ public class SequenceElementScript : MonoBehaviour, IDragHandler, IPointerEnterH
         // Hovering another tile counts as hovering its slot, so dropping onto a tile swaps the
         // two.
         SequenceContainer.hoveredContainer = nest;
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        SequenceContainer.hoveredContainer = null;
     }
 
     public void Replace(GameObject newPlace)

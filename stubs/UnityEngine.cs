@@ -563,7 +563,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET with HttpClient, which honours the standard proxy settings.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly System.Threading.Tasks.Task<byte[]> task;
@@ -590,6 +590,8 @@ namespace UnityEngine
         public byte[] bytes { get { return error == null ? task.Result : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { return new Texture2D { name = url, bytes = bytes }; } }
+        /// <summary>Fetch already releases the response, so there is nothing left to free.</summary>
+        public void Dispose() { }
     }
 
     public static class Application
@@ -609,6 +611,7 @@ namespace UnityEngine
             {
                 case "getLanguage": return (T)(object)culture.TwoLetterISOLanguageName;
                 case "getISO3Language": return (T)(object)culture.ThreeLetterISOLanguageName;
+                case "toString": return (T)(object)culture.Name.Replace('-', '_');
                 default: throw new Exception("No method " + method);
             }
         }

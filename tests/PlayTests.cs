@@ -15,7 +15,7 @@ public class PlayTests
         var nestOfB = b.nest;
         Drag(a, Slot(b.id));
         Assert.Equal(Slot(b.id).gameObject, a.nest);
-        Drag(b, Slot(b.id));
+        Drag(b, a);
         Assert.Equal(Slot(b.id).gameObject, b.nest);
         Assert.Equal(nestOfB, a.nest);
         Drag(a, Find("Canvas").transform);
@@ -102,7 +102,7 @@ public class PlayTests
         Wait(0.5f);
         Tap("UI/Hint");
         Assert.Equal(0, GameController.coins);
-        Assert.Equal("Show a hint for 10 coins", Text("UI/Hint/Text"));
+        Assert.Equal("Show a hint for 1 coins", Text("UI/Hint/Text"));
         Assert.Single(Tiles.Skip(1), t => t.isStatic && t.nest == Slot(t.id).gameObject);
         Tap("UI/Hint");
         Assert.True(Active("UI/VideoAdForHint"));
