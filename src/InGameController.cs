@@ -13,7 +13,6 @@ public class InGameController : MonoBehaviour {
     public Text hintsCounterText;
     private float lvlPosition;
     private bool lastLevel;
-    private int hintsShown;
     private string coinsSpent;
     public GameObject rootContainers, targetContainers;
     public GameObject[] UIElements;
@@ -48,7 +47,6 @@ public class InGameController : MonoBehaviour {
             // Advance before the world rollover check so level 15 becomes 16 and triggers the
             // switch to the next world at level 1.
             GameController.levelId++;
-            hintsShown = 0;
             if(GameController.levelId > 15)
             {
                 // Matching is case-insensitive, but the stored name is always written with a
@@ -128,7 +126,6 @@ public class InGameController : MonoBehaviour {
             coinsSpent = string.Format("-¢{0}", _val);
             GameController.coins -= _val;
             b = true;
-            hintsShown++;
             SetShowHintText();
             if (gMode == GameController.GameModes.Sequence)
                 currentLevel.GetComponent<SequenceLevel>().Hint();
