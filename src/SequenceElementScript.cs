@@ -138,7 +138,7 @@ public class SequenceElementScript : MonoBehaviour, IDragHandler, IPointerEnterH
             //We need to set the SiblingIndex as low as possible to place other item in same container
             otherElement.transform.SetSiblingIndex(transform.parent.childCount - 2);
             // Target slots use SequenceLevel.scale; root slots use 1. z always stays 1.
-            otherElement.GetComponent<SequenceElementScript>().targetScale = oldPlace.GetComponent<SequenceContainer>().isTarget ? new Vector3(SequenceLevel.scale, SequenceLevel.scale, 1f) : new Vector3(1f, 1f, 1f);
+            otherElement.GetComponent<SequenceElementScript>().targetScale = oldPlace.GetComponent<SequenceContainer>().isTarget ? new Vector3(SequenceLevel.scale, SequenceLevel.scale, 1f) : Vector3.one;
             StartCoroutine(otherElement.GetComponent<SequenceElementScript>().ChangeScale());
 
         }
@@ -146,7 +146,7 @@ public class SequenceElementScript : MonoBehaviour, IDragHandler, IPointerEnterH
         //nest == target part
 
         target.position = nest.transform.position;
-        targetScale = nest.GetComponent<SequenceContainer>().isTarget ? new Vector3(SequenceLevel.scale, SequenceLevel.scale, 1f) : new Vector3(1f, 1f, 1f);
+        targetScale = nest.GetComponent<SequenceContainer>().isTarget ? new Vector3(SequenceLevel.scale, SequenceLevel.scale, 1f) : Vector3.one;
         StartCoroutine(ChangeScale());
 
         //Tutorial specific code

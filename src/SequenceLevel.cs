@@ -37,8 +37,7 @@ public class SequenceLevel : MonoBehaviour {
         using (TextReader reader = new StringReader(binData.text))
         {
             // The `as` cast gives null if the XML root does not deserialize to a Level.
-            Level loadedResult = serializer.Deserialize(reader) as Level;
-            lvl = loadedResult;
+            lvl = serializer.Deserialize(reader) as Level;
         }
         for(int i = 0; i < lvl.Elements.Length; i++)
         {
@@ -58,7 +57,7 @@ public class SequenceLevel : MonoBehaviour {
                 var rootContainer = Instantiate(containerPrefab);
                 rootContainer.transform.SetParent(rootContainers.transform, false);
                 rootContainer.GetComponent<Image>().sprite = rootContainerSprite;
-                rootContainer.GetComponent<Image>().color = new Color(255f / 255f, 255f / 255f, 255f / 255f);
+                rootContainer.GetComponent<Image>().color = Color.white;
                 el.GetComponent<SequenceElementScript>().nest = rootContainer;
                 // Random.Range with ints excludes the upper bound, but the count already includes
                 // this container, so it can also stay last. This shuffles the pool order.
@@ -94,7 +93,7 @@ public class SequenceLevel : MonoBehaviour {
         }
     }
 
-    SequenceElementScript[] tutorialLevelelEments = null;
+    SequenceElementScript[] tutorialLevelElements = null;
     int tutorialIndex = 0;
 
     public void ResetTutorial()
@@ -117,19 +116,19 @@ public class SequenceLevel : MonoBehaviour {
         // laid over them.
         rootContainers.GetComponent<GridLayoutGroup>().enabled = false;
         Transform tut = transform.parent.Find("TutorialHelper");
-        if(tutorialLevelelEments == null)
+        if(tutorialLevelElements == null)
         {
             // Collected once, before any isStatic changes below. Steps follow ascending element
             // id.
-            tutorialLevelelEments = elements.transform.GetComponentsInChildren<SequenceElementScript>().Where(el => !el.isStatic).OrderBy(el => el.id).ToArray();
+            tutorialLevelElements = elements.transform.GetComponentsInChildren<SequenceElementScript>().Where(el => !el.isStatic).OrderBy(el => el.id).ToArray();
         }
         // Past the last step, the helper is hidden and nothing is unlocked.
-        if (tutorialIndex >= tutorialLevelelEments.Count())
+        if (tutorialIndex >= tutorialLevelElements.Count())
         {
             tut.gameObject.SetActive(false);
             yield break;
         }
-        SequenceElementScript startPos = tutorialLevelelEments[tutorialIndex];
+        SequenceElementScript startPos = tutorialLevelElements[tutorialIndex];
         Transform endPos = targetContainers.transform.GetChild(startPos.targetPlaceIndex);
         print("start position: " + startPos.nest.transform.position);
         print("end position: " + endPos.transform.position);
@@ -146,10 +145,10 @@ public class SequenceLevel : MonoBehaviour {
         tut.rotation = Quaternion.Euler(0f, 0f, rot_z -90);
         tut.gameObject.SetActive(true);
         tut.SetAsLastSibling();
-        for(int i = 0; i < tutorialLevelelEments.Count(); i++)
+        for(int i = 0; i < tutorialLevelElements.Count(); i++)
         {
             // Only the element for the current step stays draggable.
-            tutorialLevelelEments[i].isStatic = i != tutorialIndex;
+            tutorialLevelElements[i].isStatic = i != tutorialIndex;
         }
         tut.Find("Finger").rotation = Quaternion.Euler(0f, 0f, 27f);
         tutorialIndex++;
