@@ -70,7 +70,7 @@ public class InfluenceLevelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets up level fiel with xml dataand maybe shows tutorial :)
+    /// Sets up the level from its XML file and shows the tutorial on World 1 level 1.
     /// </summary>
     public void SetupLevel(string world, int levelId)
     {
@@ -80,8 +80,7 @@ public class InfluenceLevelScript : MonoBehaviour
         var deserializer = new XmlSerializer(typeof(InfluenceLevel));
         using (TextReader reader = new StringReader(xmlFile.text))
         {
-            var result = (InfluenceLevel)deserializer.Deserialize(reader);
-            SetupLevel(result);
+            SetupLevel((InfluenceLevel)deserializer.Deserialize(reader));
         }
 
         // The comparison is case-sensitive, so the tutorial runs only for exactly "World 1", level
@@ -91,7 +90,7 @@ public class InfluenceLevelScript : MonoBehaviour
     }
     IEnumerator SetupTutorial()
     {
-        var tut = this.transform.parent.Find("TutorialHelper");
+        var tut = transform.parent.Find("TutorialHelper");
         tut.gameObject.SetActive(true);
         tut.GetComponent<Animator>().SetTrigger("Influence");
         tut.SetAsLastSibling();
@@ -140,14 +139,14 @@ public class InfluenceLevelScript : MonoBehaviour
                 interactable.Add(item.gameObject);
             }
         }
-        var maxX = interactable.Min(x => x.transform.localPosition.x);
-        var minX = interactable.Max(x => x.transform.localPosition.x);
+        var minX = interactable.Min(x => x.transform.localPosition.x);
+        var maxX = interactable.Max(x => x.transform.localPosition.x);
         var minY = interactable.Min(x => x.transform.localPosition.y);
         var maxY = interactable.Max(x => x.transform.localPosition.y);
 
-        var differenceX = (minX + maxX) / 2;
-        var differenceY = (minY + maxY) / 2;
+        var middleX = (minX + maxX) / 2;
+        var middleY = (minY + maxY) / 2;
 
-        elementsHolder.transform.localPosition = new Vector2(holderPosition.x - differenceX, holderPosition.y - differenceY);
+        elementsHolder.transform.localPosition = new Vector2(holderPosition.x - middleX, holderPosition.y - middleY);
     }
 }
