@@ -239,8 +239,7 @@ public class LangManager : MonoBehaviour
 		XmlSerializer deserializer = new XmlSerializer(typeof(StringsSet));
 		using(TextReader reader = new StringReader(xmlFile.text))
 		{
-			StringsSet result = (StringsSet)deserializer.Deserialize(reader);
-			currentLangStrings = result;
+			currentLangStrings = (StringsSet)deserializer.Deserialize(reader);
 		}
 		currentLangStrings.Language = language;
         // The strings are replaced before this call, so ChangeLanguage sees the new set.
@@ -265,16 +264,16 @@ public class LangManager : MonoBehaviour
             AndroidJavaClass cls_Locale = new AndroidJavaClass("java.util.Locale");
             AndroidJavaObject obj_Locale = cls_Locale.CallStatic<AndroidJavaObject>("getDefault");
 
-            string country = obj_Locale.Call<string>("getLanguage");
+            string language = obj_Locale.Call<string>("getLanguage");
 
             string name;
             // getLanguage gives only the bare code, so the region keys such as "zh_HK" are
             // matched against the full locale first.
-            if (languageNames.TryGetValue(obj_Locale.Call<string>("toString"), out name) || languageNames.TryGetValue(country, out name))
+            if (languageNames.TryGetValue(obj_Locale.Call<string>("toString"), out name) || languageNames.TryGetValue(language, out name))
             {
-                country = name;
+                language = name;
             }
-            return country;
+            return language;
         }
         catch (System.Exception e)
         {
@@ -292,8 +291,7 @@ public class LangManager : MonoBehaviour
             AndroidJavaClass cls_Locale = new AndroidJavaClass("java.util.Locale");
             AndroidJavaObject obj_Locale = cls_Locale.CallStatic<AndroidJavaObject>("getDefault");
 
-            string code = obj_Locale.Call<string>("getISO3Language");
-            return code;
+            return obj_Locale.Call<string>("getISO3Language");
         }
         catch (System.Exception e)
         {
