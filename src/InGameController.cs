@@ -119,13 +119,13 @@ public class InGameController : MonoBehaviour {
     public void Hint()
     {
         // A hint costs one coin; without enough coins the video ad offer is shown instead.
-        int _val = 1;
-        bool b = false;
-        if (GameController.coins >= _val)
+        int price = 1;
+        bool paid = false;
+        if (GameController.coins >= price)
         {
-            coinsSpent = string.Format("-¢{0}", _val);
-            GameController.coins -= _val;
-            b = true;
+            coinsSpent = string.Format("-¢{0}", price);
+            GameController.coins -= price;
+            paid = true;
             SetShowHintText();
             if (gMode == GameController.GameModes.Sequence)
                 currentLevel.GetComponent<SequenceLevel>().Hint();
@@ -140,7 +140,7 @@ public class InGameController : MonoBehaviour {
             }
         }
         hintsCounterText.text = GameController.coins.ToString();
-        if (!b)
+        if (!paid)
         {
             VideoAdForHint.SetActive(true);
         }
@@ -256,7 +256,7 @@ public class InGameController : MonoBehaviour {
         UIElements[8].GetComponent<Text>().text = LangManager.currentLangStrings.Yes;
         UIElements[9].GetComponent<Text>().text = LangManager.currentLangStrings.No;
         UIElements[10].GetComponent<Text>().text = LangManager.currentLangStrings.NoRewardedAvailable;
-        UIElements[12].GetComponent<Text>().text = string.Format(LangManager.currentLangStrings.YouEarned.Replace(@"\n", "\n"), new object[0]);
+        UIElements[12].GetComponent<Text>().text = string.Format(LangManager.currentLangStrings.YouEarned.Replace(@"\n", "\n"));
     }
 
     IEnumerator LevelFinished()
