@@ -31,14 +31,14 @@ public class MoreGamesParser : MonoBehaviour
         }
     }
 
-    void Parse(string html)
+    void Parse(string xml)
     {
         Debug.Log("Parsing...");
 
         GameItem.MoreGamesList moreGames;
         var deserializer = new XmlSerializer(typeof(GameItem.MoreGamesList));
 
-        using (System.IO.TextReader reader = new System.IO.StringReader(html))
+        using (System.IO.TextReader reader = new System.IO.StringReader(xml))
         using (var xmlReader = XmlReader.Create(reader, new XmlReaderSettings { XmlResolver = null }))
         {
             moreGames = (GameItem.MoreGamesList)deserializer.Deserialize(xmlReader);
@@ -106,8 +106,8 @@ public class MoreGamesParser : MonoBehaviour
             int height = 114 + transform.childCount * 173;
             height = Mathf.Clamp(height, 120, 972);
             var rt = transform.parent.parent.GetComponent<RectTransform>().rect;
-            rt .height = height;
-            transform.parent.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(rt .width, rt .height);
+            rt.height = height;
+            transform.parent.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(rt.width, rt.height);
         }
     }
 }
