@@ -46,7 +46,7 @@ public class LevelsContainerScript : MonoBehaviour
                 button.interactable = false;
                 isLocked = true;
                 lockedLevels.Add(i + 1);
-                var tempData = new Classes.UnlockLevelClass()
+                var unlockLevel = new Classes.UnlockLevelClass()
                 {
                     mode = mode,
                     worldId = gameObject.name,
@@ -55,7 +55,7 @@ public class LevelsContainerScript : MonoBehaviour
                 };
                 var locker = transform.Find("Levels").GetChild(i).GetChild(2).gameObject.AddComponent<LockerButton>();
 
-                locker.AddClickListener(tempData);
+                locker.AddClickListener(unlockLevel);
             }
         }
         // The unlock-all button appears only when at least one level is locked. It offers only the
@@ -64,14 +64,14 @@ public class LevelsContainerScript : MonoBehaviour
         {
             unlockBtn.gameObject.SetActive(true);
             unlockBtn.onClick.RemoveAllListeners();
-            var unlockworld = new Classes.UnlockWorldClass
+            var unlockWorld = new Classes.UnlockWorldClass
             {
                 levels = lockedLevels.ToArray(),
                 mode = mode,
                 price = price * 10,
                 worldId = gameObject.name
             };
-            unlockBtn.onClick.AddListener(() => GameController.Instance.UnlockWorldAsk(unlockworld));
+            unlockBtn.onClick.AddListener(() => GameController.Instance.UnlockWorldAsk(unlockWorld));
             unlockBtn.onClick.AddListener(() => SoundEngine.PlaySound(SoundEngine.Sound.MenuButton, 0.3f));
         }
     }

@@ -31,10 +31,10 @@ public class SequenceLevel : MonoBehaviour {
     public void SetupLevel(string world, int levelId)
     {
         // For example, world "World 1" and level 3 load "Levels/Sequence/World 1/3". If no such
-        // asset exists, binData is null and reading .text throws.
-        TextAsset binData = Resources.Load<TextAsset>("Levels/Sequence/" + world + "/" + levelId);
+        // asset exists, xmlFile is null and reading .text throws.
+        TextAsset xmlFile = Resources.Load<TextAsset>("Levels/Sequence/" + world + "/" + levelId);
         var serializer = new XmlSerializer(typeof(Level));
-        using (TextReader reader = new StringReader(binData.text))
+        using (TextReader reader = new StringReader(xmlFile.text))
         {
             // The `as` cast gives null if the XML root does not deserialize to a Level.
             lvl = serializer.Deserialize(reader) as Level;
