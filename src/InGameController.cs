@@ -17,6 +17,7 @@ public class InGameController : MonoBehaviour {
     public GameObject rootContainers, targetContainers;
     public GameObject[] UIElements;
     private AdsManager _adsManager;
+    private const int hintPrice = 1;
 
     void Start()
     {
@@ -119,12 +120,11 @@ public class InGameController : MonoBehaviour {
     public void Hint()
     {
         // A hint costs one coin; without enough coins the video ad offer is shown instead.
-        int price = 1;
         bool paid = false;
-        if (GameController.coins >= price)
+        if (GameController.coins >= hintPrice)
         {
-            coinsSpent = string.Format("-¢{0}", price);
-            GameController.coins -= price;
+            coinsSpent = string.Format("-¢{0}", hintPrice);
+            GameController.coins -= hintPrice;
             paid = true;
             SetShowHintText();
             if (gMode == GameController.GameModes.Sequence)
@@ -241,8 +241,7 @@ public class InGameController : MonoBehaviour {
 
     public void SetShowHintText()
     {
-        // Shows the one coin that Hint deducts.
-        UIElements[0].GetComponent<Text>().text = string.Format(LangManager.currentLangStrings.ShowHintForCoins, 1);
+        UIElements[0].GetComponent<Text>().text = string.Format(LangManager.currentLangStrings.ShowHintForCoins, hintPrice);
     }
 
     private void ChangeLanguage()
